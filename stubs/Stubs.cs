@@ -93,17 +93,13 @@ namespace UnityEngine
         internal static readonly List<IEnumerator> coroutines = new();
         public void StartCoroutine(string methodName) => coroutines.Add((IEnumerator)InvokeMethod(methodName));
     }
-
     public class WaitUntil(Func<bool> predicate) { internal bool Waiting => !predicate(); }
     public class Mesh : Object { }
     public class MeshFilter : Component { public Mesh mesh; }
     public class MeshRenderer : Component { }
-
     public class MeshCollider : Component { public bool convex; public float contactOffset; public Mesh sharedMesh; public MeshColliderCookingOptions cookingOptions; }
-
     [Flags]
     public enum MeshColliderCookingOptions { CookForFasterSimulation = 1, EnableMeshCleaning = 2 }
-
     public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
 }
 
