@@ -61,7 +61,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() => all.OfType<T>().FirstOrDefault();
         public static implicit operator bool(Object o) => o != null;
         // Private or not, as the engine does.
-        internal object InvokeMethod(string name) => GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
+        internal object InvokeMethod(string method) => GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
     }
     public static class Resources { public static T[] FindObjectsOfTypeAll<T>() => Object.all.OfType<T>().ToArray(); }
     public class GameObject : Object
