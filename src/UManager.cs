@@ -32,7 +32,7 @@ namespace ClothCollider
                     // The exception is logged first, then the item name, so the failure is traced
                     // to the item.
                     Debug.Log(e);
-                    Debug.Log("Failed adding collision to " + cloth.gameObject.name);
+                    Debug.Log("Failed adding collision to " + cloth.name);
                 }
             }
         }

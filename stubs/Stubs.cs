@@ -73,7 +73,6 @@ namespace UnityEngine
             this.name = name;
             parent?.children.Add(this);
         }
-        public GameObject gameObject => this;
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type);
